@@ -85,7 +85,7 @@ namespace TournamentMaker.Helpers
                 }
 
                 // Letter page with margins of 10 left and right, 42 top and 35 bottom, in points.
-                var document = new Document(PageSize.LETTER, 10, 10, 42, 35);
+                var document = new Document(PageSize.Letter, 10, 10, 42, 35);
                 iTextSharp.text.pdf.PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
 
                 document.Open();

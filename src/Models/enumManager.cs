@@ -17,4 +17,13 @@ namespace TournamentMaker.Models
         Scored,
         ScoredMinusReceived
     }
+
+    /// <summary>
+    /// The kinds of tournament, as stored in Tournament.Type.
+    /// </summary>
+    public enum ETournamentType
+    {
+        League,
+        PlayOff
+    }
 }

@@ -301,7 +301,7 @@ namespace TournamentMaker.ViewModels
                 }
             }
             this.Tournament.Tournamentstatus = TournamentMaker.Models.MatchStatus.Completed;
-            (Application.Current as App).Handler.MainNavigator.Navigate(new FinalRanking(Teams[0],this.Tournament));
+            (Application.Current as App).Handler.MainNavigator.Navigate(new FinalRanking(Teams[0],this.Tournament, this.Matches));
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace TournamentMaker.ViewModels
                 IList<Match> tournamentMatches = tournamentsDAL.GetMatches(selectedTournament.Id);
                 switch (selectedTournament.Type)
                 {
-                    case TournamentType.League:
+                    case (int)ETournamentType.League:
                         LeagueMatchVM leagueMatchVM = new LeagueMatchVM();
                         leagueMatchVM.Tournament = selectedTournament;
                         leagueMatchVM.Teams = new List<List<TournamentTeam>>();
@@ -166,7 +166,7 @@ namespace TournamentMaker.ViewModels
 
                         (System.Windows.Application.Current as App).Handler.MainNavigator.Navigate(new LeagueMatch(leagueMatchVM));
                         break;
-                    case TournamentType.PlayOff:
+                    case (int)ETournamentType.PlayOff:
                         PlayOffMatchVM playOffMatchVM = new PlayOffMatchVM();
                         playOffMatchVM.Tournament = selectedTournament;
                         playOffMatchVM.Teams = new List<List<TournamentTeam>>();
