@@ -389,8 +389,7 @@ namespace TournamentMaker.Models
                 var team1 = teamsList.FirstOrDefault(a => a.Id == team1Id);
                 var team2 = teamsList.FirstOrDefault(a => a.Id == team2Id);
 
-                // Only one side can become the placeholder: if both teams are missing, team2 stays
-                // null and the constructor below throws.
+                // Each missing side becomes the placeholder.
                 if (team1 == null || team2 == null)
                 {
                     //one of the teams is a dummy team
@@ -401,7 +400,7 @@ namespace TournamentMaker.Models
 
                     if (team1 == null)
                         team1 = dummy;
-                    else if (team2 == null)
+                    if (team2 == null)
                         team2 = dummy;
                 }
 
@@ -410,7 +409,7 @@ namespace TournamentMaker.Models
 
                 if (team1.Id == System.Int32.MaxValue)
                     tournamentTeam1.IsDummyTeam = true;
-                else if (team2.Id == System.Int32.MaxValue)
+                if (team2.Id == System.Int32.MaxValue)
                     tournamentTeam2.IsDummyTeam = true;
 
                 Match m = new Match();

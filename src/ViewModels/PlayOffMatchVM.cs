@@ -374,9 +374,8 @@ namespace TournamentMaker.ViewModels
             //refresh ranking UI
             var tempTeams = this.TeamsRanking;
             this.TeamsRanking = null;
-            // Sorted by Rank descending, so the team with the highest rank number comes first in
-            // the grid.
-            this.TeamsRanking = new ObservableCollection<TournamentTeam>(tempTeams.OrderByDescending(a => a.Rank));
+            // Sorted by Rank, so rank 1 comes first in the grid.
+            this.TeamsRanking = new ObservableCollection<TournamentTeam>(tempTeams.OrderBy(a => a.Rank));
         }
         private void AddGoal(object teamParam)
         {

@@ -35,7 +35,7 @@ namespace TournamentMaker.Views
 
             TournamentVM.TournamentsRules = new System.Collections.ObjectModel.ObservableCollection<LeagueRule>();
             TournamentVM.TournamentsRules.Add(new LeagueRule { Id = 0, Name = "Scored Goals" });
-            TournamentVM.TournamentsRules.Add(new LeagueRule { Id = 0, Name = "Scored vs Recived" });
+            TournamentVM.TournamentsRules.Add(new LeagueRule { Id = 1, Name = "Scored vs Recived" });
 
             TournamentVM.Teams = new System.Collections.ObjectModel.ObservableCollection<Team>();
 
@@ -242,6 +242,7 @@ namespace TournamentMaker.Views
 
                         LeagueMatchVM leagueMatchVM = new LeagueMatchVM();
                         leagueMatchVM.Tournament = tournament;
+                        leagueMatchVM.SelectedRule = (RankSelectionEnum)tournament.LeagueRule.Id;
                         leagueMatchVM.Teams = new List<List<TournamentTeam>>();
                         leagueMatchVM.Round = 1;
                         leagueMatchVM.BaseRound = 0;
