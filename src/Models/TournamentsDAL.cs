@@ -392,7 +392,7 @@ namespace TournamentMaker.Models
                 // Each missing side becomes the placeholder.
                 if (team1 == null || team2 == null)
                 {
-                    //one of the teams is a dummy team
+                    //one or both of the teams are dummy teams
 
                     var dummy = new Team();
                     dummy.Id = Int32.MaxValue;
