@@ -1,5 +1,7 @@
-// Stand-in for the Facebook SDK's FacebookClient: Facebook can't be reached, so each post is
-// appended to a local feed file, FacebookFeed.txt in the working directory.
+// Stand-in for the Facebook SDK's FacebookClient: Facebook can't be reached, so this is a plain
+// sign-in stand-in (signing in is taken as granted, as in the TweetSharp stand-in) that issues its
+// own access tokens, and each post is appended to a local feed file, FacebookFeed.txt in the
+// working directory.
 using System;
 using System.Dynamic;
 using System.IO;
@@ -12,9 +14,23 @@ namespace Facebook
 
         private readonly string _accessToken;
 
+        public FacebookClient()
+        {
+        }
+
         public FacebookClient(string accessToken)
         {
             _accessToken = accessToken;
+        }
+
+        /// <summary>
+        /// Signing in is taken as granted: the address is the redirect_uri parameter with a new
+        /// access token first in the fragment, as the login window cuts it out.
+        /// </summary>
+        public Uri GetLoginUrl(object parameters)
+        {
+            var redirectUri = parameters.GetType().GetProperty("redirect_uri").GetValue(parameters) as string;
+            return new Uri(string.Format("{0}#access_token={1}&expires_in=3600", redirectUri, Guid.NewGuid().ToString("N")));
         }
 
         /// <summary>
