@@ -119,11 +119,11 @@ namespace TournamentMaker.Controllers
                     TwitterStatus tweet = service.SendTweet(new SendTweetOptions { Status = message });
                     MessageBox.Show("Posted to Twitter successfully.");
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     MessageBox.Show("Posting to Twitter failed.");
                     // Rethrown after the message so the caller sees the failure too.
-                    throw ex;
+                    throw;
                 }
             }
         }

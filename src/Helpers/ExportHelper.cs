@@ -131,9 +131,7 @@ namespace TournamentMaker.Helpers
 
                     foreach (var round in rounds.OrderBy(a => a))
                     {
-                        // Compares the nullable RoundNumber with round, so matches with a null
-                        // round never match round 0 here and are left out.
-                        var roundMatches = matches.Where(a => a.RoundNumber == round);
+                        var roundMatches = matches.Where(a => (a.RoundNumber ?? 0) == round);
                         var roundPhaser = new Paragraph(RoundHelper.RoundNameForPlayOff(round, matches));
                         roundPhaser.SpacingAfter = 10;
                         document.Add(roundPhaser);
@@ -186,6 +184,7 @@ namespace TournamentMaker.Helpers
                                 var img = rasterizer.GetPage(90, 90, pageNumber);
 
                                 img.Save(path, ImageFormat.Jpeg);
+                                img.Dispose();
                             }
 
                             MessageBox.Show("Final Ranking is exported to: " + filePath);

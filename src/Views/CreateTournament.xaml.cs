@@ -209,7 +209,7 @@ namespace TournamentMaker.Views
                         TournamentVM.Notification = "Please select number of teams for League";
                     }
 
-                    if (cmb_Teams_Count.SelectedIndex < 0)
+                    else if (cmb_Teams_rule.SelectedIndex < 0)
                     {
                         TournamentVM.Notification = "Please select Scoring Creiteria for league";
                     }
