@@ -132,9 +132,9 @@ namespace TournamentMaker.Helpers
                     foreach (var round in rounds.OrderBy(a => a))
                     {
                         var roundMatches = matches.Where(a => (a.RoundNumber ?? 0) == round);
-                        var roundPhaser = new Paragraph(RoundHelper.RoundNameForPlayOff(round, matches));
-                        roundPhaser.SpacingAfter = 10;
-                        document.Add(roundPhaser);
+                        var roundParagraph = new Paragraph(RoundHelper.RoundNameForPlayOff(round, matches));
+                        roundParagraph.SpacingAfter = 10;
+                        document.Add(roundParagraph);
 
                         foreach (var match in roundMatches)
                         {

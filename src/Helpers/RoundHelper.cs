@@ -7,25 +7,26 @@ namespace TournamentMaker.Helpers
     internal static class RoundHelper
     {
         /// <summary>
-        /// The final round is the lowest round number that has exactly one match; when that round
-        /// is the one asked for, the name becomes "3rd place match".
+        /// The third-place round is the lowest round number that has exactly one match, as the
+        /// final comes after it; when that round is the one asked for, the name becomes "3rd place
+        /// match".
         /// </summary>
         internal static string RoundNameForPlayOff(int round, IList<Match> matches)
         {
-            var finalRound = (from a in matches
-                              group a by a.RoundNumber into g
-                              where g.Count() == 1
-                              orderby g.Key
-                              select g.Key).FirstOrDefault();
+            var thirdPlaceRound = (from a in matches
+                                   group a by a.RoundNumber into g
+                                   where g.Count() == 1
+                                   orderby g.Key
+                                   select g.Key).FirstOrDefault();
 
-            var isFinal = false;
-            if (round == finalRound)
+            var isThirdPlace = false;
+            if (round == thirdPlaceRound)
             {
-                isFinal = true;
+                isThirdPlace = true;
             }
 
             // Counts matches in this round to pick a name such as "Semifinal" for two.
-            return RoundNameForPlayOff(round, matches.Where(a => a.RoundNumber == round).Count(), isFinal);
+            return RoundNameForPlayOff(round, matches.Where(a => a.RoundNumber == round).Count(), isThirdPlace);
         }
 
         /// <summary>

@@ -43,28 +43,28 @@ namespace TournamentMaker.Models
                 dt.PrimaryKey = new[] { dt.Columns["Id"] };
                 ds.Tables.Add(dt);
 
-                var trhna = new DataTable
+                var tournamentTable = new DataTable
                 {
                     TableName = "Tournament"
                 };
 
-                trhna.Columns.Add(new DataColumn("Id", typeof(int)));
-                trhna.Columns.Add(new DataColumn("Name", typeof(string)));
-                trhna.Columns.Add(new DataColumn("TType", typeof(int)));
-                trhna.Columns.Add(new DataColumn("TeamsCount", typeof(int)));
-                trhna.Columns.Add(new DataColumn("CreationDate", typeof(DateTime)));
-                trhna.Columns.Add(new DataColumn("LogoImage", typeof(byte[])));
-                trhna.PrimaryKey = new[] { trhna.Columns["Id"] };
-                ds.Tables.Add(trhna);
+                tournamentTable.Columns.Add(new DataColumn("Id", typeof(int)));
+                tournamentTable.Columns.Add(new DataColumn("Name", typeof(string)));
+                tournamentTable.Columns.Add(new DataColumn("TType", typeof(int)));
+                tournamentTable.Columns.Add(new DataColumn("TeamsCount", typeof(int)));
+                tournamentTable.Columns.Add(new DataColumn("CreationDate", typeof(DateTime)));
+                tournamentTable.Columns.Add(new DataColumn("LogoImage", typeof(byte[])));
+                tournamentTable.PrimaryKey = new[] { tournamentTable.Columns["Id"] };
+                ds.Tables.Add(tournamentTable);
 
-                var ptra = new DataTable
+                var tournamentTeamsTable = new DataTable
                 {
                     TableName = "TournamentTeams"
                 };
-                ptra.Columns.Add(new DataColumn("TournamentId", typeof(int)));
-                ptra.Columns.Add(new DataColumn("TeamId", typeof(int)));
-                ptra.Columns.Add(new DataColumn("Name", typeof(string)));
-                ds.Tables.Add(ptra);
+                tournamentTeamsTable.Columns.Add(new DataColumn("TournamentId", typeof(int)));
+                tournamentTeamsTable.Columns.Add(new DataColumn("TeamId", typeof(int)));
+                tournamentTeamsTable.Columns.Add(new DataColumn("Name", typeof(string)));
+                ds.Tables.Add(tournamentTeamsTable);
 
                 var table = new DataTable
                 {

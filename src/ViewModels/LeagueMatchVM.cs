@@ -228,9 +228,9 @@ namespace TournamentMaker.ViewModels
             builder.AppendLine("Tournament: #" + Tournament.Name);
             builder.AppendLine(SessionRoundHeader);
             string pattern = "{0} {1} - {2} {3}";
-            foreach (var a in StartedMatches.Where(a => a.PostToFB))
+            foreach (var match in StartedMatches.Where(a => a.PostToFB))
             {
-                builder.AppendLine(string.Format(pattern, a.Team1.Team.Name, a.Team1Goals, a.Team2Goals, a.Team2.Team.Name));
+                builder.AppendLine(string.Format(pattern, match.Team1.Team.Name, match.Team1Goals, match.Team2Goals, match.Team2.Team.Name));
             }
             TwitterController controller = new TwitterController();
             controller.Tweet(builder.ToString());
@@ -257,9 +257,9 @@ namespace TournamentMaker.ViewModels
             builder.AppendLine("Tournament: " + Tournament.Name);
             builder.AppendLine(SessionRoundHeader);
             string pattern = "{0} {1} - {2} {3}";
-            foreach (var a in StartedMatches.Where(a => a.PostToFB))
+            foreach (var match in StartedMatches.Where(a => a.PostToFB))
             {
-                builder.AppendLine(string.Format(pattern, a.Team1.Team.Name, a.Team1Goals, a.Team2Goals,a.Team2.Team.Name));
+                builder.AppendLine(string.Format(pattern, match.Team1.Team.Name, match.Team1Goals, match.Team2Goals,match.Team2.Team.Name));
             }
             FacebookController controller = new FacebookController();
             var result = controller.CheckAuthentication();
@@ -401,7 +401,7 @@ namespace TournamentMaker.ViewModels
         /// </summary>
         public void EvaluateSeasonResults()
         {
-            Func<Match, bool> skipInvalidMatches = a => !a.Team1.Team.IsDummyTeam && !a.Team2.Team.IsDummyTeam && (a.Status == MatchStatus.Started || a.Status == MatchStatus.Completed);
+            Func<Match, bool> isCountedMatch = a => !a.Team1.Team.IsDummyTeam && !a.Team2.Team.IsDummyTeam && (a.Status == MatchStatus.Started || a.Status == MatchStatus.Completed);
             // All totals are reset before counting again. Without this, every save would add the
             // same matches a second time.
             foreach (var team in TeamsRanking)
@@ -413,7 +413,7 @@ namespace TournamentMaker.ViewModels
                 team.GoalsReceived = 0;
                 team.GoalsScored = 0;
             }
-            foreach (Match match in Matches.Where(skipInvalidMatches))
+            foreach (Match match in Matches.Where(isCountedMatch))
             {
                 if (match.Team1Goals == match.Team2Goals)
                 {
@@ -454,10 +454,10 @@ namespace TournamentMaker.ViewModels
             {
                 rankedTeams = TeamsRanking.OrderByDescending(a => a.Points).ThenByDescending(a => a.GoalsScoredMinusReceived).ThenByDescending(a => a.GoalsScored).ToList();
             }
-            int rank = rankedTeams.Count();
+            int teamsCount = rankedTeams.Count();
 
 
-            for (int i = 0; i < rank; i++)
+            for (int i = 0; i < teamsCount; i++)
             {
                 var currentTeam = rankedTeams[i];
                 var splitStartRank = i + 1;

@@ -243,23 +243,23 @@ namespace TournamentMaker.ViewModels
         private bool NextRoundCanExecute()
         {
             // Counts rounds with exactly two matches, which means a semifinal has been reached.
-            var isGameFinishedWithOne = Matches
+            var twoMatchRoundCount = Matches
                 .GroupBy(a => a.RoundNumber).Where(a => a.Count() == 2).Select(a => a.Key).Count();
 
-            var isGameFinishedWithTwo = Matches
+            var oneMatchRoundCount = Matches
                 .GroupBy(a => a.RoundNumber).Where(a => a.Count() == 1).Select(a => a.Key).Count();
 
-            bool isGameFinished = false;
+            bool isThirdPlaceRound = false;
             // This is true only while the third-place match is the one single-match round and the
             // final has not been created yet. In that state one started match is enough to go on.
-            if (isGameFinishedWithOne != 0 && isGameFinishedWithTwo == 1)
+            if (twoMatchRoundCount != 0 && oneMatchRoundCount == 1)
             {
-                isGameFinished = true;
+                isThirdPlaceRound = true;
             }
 
             // With more than one started match the next round can be built. Any started draw
             // between real teams blocks it, because a winner could not be chosen.
-            return (Matches.Where(a => a.Status == MatchStatus.Started).Count() > 1 || isGameFinished)
+            return (Matches.Where(a => a.Status == MatchStatus.Started).Count() > 1 || isThirdPlaceRound)
                     && StartedMatches
                             .All(a => a.Team1Goals != a.Team2Goals);
         }
@@ -278,7 +278,7 @@ namespace TournamentMaker.ViewModels
              
             var semifinalRoundNumber = Matches
                 .GroupBy(a => a.RoundNumber).Where(a => a.Count() == 2).Select(a => a.Key).FirstOrDefault();
-            var isLastRound = Matches.GroupBy(a => a.RoundNumber).Where(a => a.Count() == 1).Select(a => a.Key).Count();
+            var oneMatchRoundCount = Matches.GroupBy(a => a.RoundNumber).Where(a => a.Count() == 1).Select(a => a.Key).Count();
 
             List<TournamentTeam> nextRoundTeams = new List<TournamentTeam>();
             // Zero here means no round with exactly two matches exists yet, so every match of the
@@ -286,9 +286,9 @@ namespace TournamentMaker.ViewModels
             // round.
             if (semifinalRoundNumber.GetValueOrDefault() == 0)
             {
-                var semifinalRoundMatches = this.Matches
-                                                .Where(a => a.RoundNumber == this.Round);
-                foreach (Match match in semifinalRoundMatches)
+                var currentRoundMatches = this.Matches
+                                              .Where(a => a.RoundNumber == this.Round);
+                foreach (Match match in currentRoundMatches)
                 {
                     // Team2 goes through when the goals are equal, but the CanExecute check keeps
                     // that from happening for real teams.
@@ -301,13 +301,13 @@ namespace TournamentMaker.ViewModels
                 // This counts the rounds that hold exactly one match. Zero means the semifinals
                 // have just ended, so the third-place match comes next. One means that match
                 // exists, so the final comes next.
-                switch (isLastRound)
+                switch (oneMatchRoundCount)
                 {
                     case 0:
                         //its the third place / small final
-                        var thirdPlaceleftOverTeams = this.Matches
+                        var semifinalMatchesForThirdPlace = this.Matches
                                 .Where(a => a.RoundNumber == semifinalRoundNumber.Value);
-                        foreach (Match match in thirdPlaceleftOverTeams)
+                        foreach (Match match in semifinalMatchesForThirdPlace)
                         {
                             // For the third-place match the losers of the semifinal are taken, not
                             // the winners. A drawn match counts Team1 as the loser, so draws have
@@ -318,9 +318,9 @@ namespace TournamentMaker.ViewModels
                         _thirdPlaceMode = true;
                         break;
                     case 1:
-                        var finalleftOverTeams = this.Matches
+                        var semifinalMatchesForFinal = this.Matches
                             .Where(a => a.RoundNumber == semifinalRoundNumber.Value);
-                        foreach (Match match in finalleftOverTeams)
+                        foreach (Match match in semifinalMatchesForFinal)
                         {
                             // For the final the semifinal winners are taken. This is the same
                             // two-match round that the third-place match was built from.
@@ -413,14 +413,14 @@ namespace TournamentMaker.ViewModels
 
             // Every total is cleared first, because the loop below adds up results again from
             // every match. Without the reset, each save would count results twice.
-            foreach (var match in this.TeamsRanking)
+            foreach (var team in this.TeamsRanking)
             {
-                match.Rank = 0;
-                match.SubRank = 0;
-                match.RankSummary = "0";
-                match.Points = 0;
-                match.GoalsReceived = 0;
-                match.GoalsScored = 0;
+                team.Rank = 0;
+                team.SubRank = 0;
+                team.RankSummary = "0";
+                team.Points = 0;
+                team.GoalsReceived = 0;
+                team.GoalsScored = 0;
             }
 
             // Matches with a dummy team are byes and are left out of the points. Matches still
