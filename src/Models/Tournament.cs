@@ -135,7 +135,7 @@ namespace TournamentMaker.Models
         /// <summary>
         /// Tournament status reuses the MatchStatus enum rather than a type of its own.
         /// </summary>
-        public MatchStatus Tournamentstatus
+        public MatchStatus TournamentStatus
         {
             get
             {

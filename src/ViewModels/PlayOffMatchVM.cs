@@ -235,7 +235,7 @@ namespace TournamentMaker.ViewModels
             }
             
             //complete the tournament
-            this.Tournament.Tournamentstatus = MatchStatus.Completed;
+            this.Tournament.TournamentStatus = MatchStatus.Completed;
 
             (App.Current as App).Handler.MainNavigator.Navigate(new Views.FinalRanking(this.TeamsRanking, this.Tournament, this.Matches));
         }

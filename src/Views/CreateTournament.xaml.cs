@@ -192,7 +192,7 @@ namespace TournamentMaker.Views
                         }
 
 
-                        playOffMatchVM.Tournament.Tournamentstatus = MatchStatus.Started;
+                        playOffMatchVM.Tournament.TournamentStatus = MatchStatus.Started;
 
 
                         TournamentsDAL dal = new TournamentsDAL();
@@ -357,7 +357,7 @@ namespace TournamentMaker.Views
                         }
                         leagueMatchVM.Round = 1;
                         leagueMatchVM.Session = 1;
-                        leagueMatchVM.Tournament.Tournamentstatus = MatchStatus.Started;
+                        leagueMatchVM.Tournament.TournamentStatus = MatchStatus.Started;
 
                         TournamentsDAL dal = new TournamentsDAL();
                         dal.SaveMatches(leagueMatchVM.Tournament.Id, leagueMatchVM.Matches);
