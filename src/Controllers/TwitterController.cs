@@ -116,7 +116,7 @@ namespace TournamentMaker.Controllers
                 try
                 {
                     // Step 5 - Post new message to user's wall.
-                    TwitterStatus tweet = service.SendTweet(new SendTweetOptions { Status = message });
+                    service.SendTweet(new SendTweetOptions { Status = message });
                     MessageBox.Show("Posted to Twitter successfully.");
                 }
                 catch (Exception)

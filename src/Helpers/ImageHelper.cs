@@ -35,8 +35,7 @@ namespace TournamentMaker.Helpers
                 // OnLoad reads all pixels now, so the stream may be disposed when the method
                 // returns. Only JPEG data decodes here.
                 var decoder = new JpegBitmapDecoder(ms, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
-                BitmapSource bitmapSource = null;
-                bitmapSource = decoder.Frames[0];
+                BitmapSource bitmapSource = decoder.Frames[0];
 
                 // Frozen so the image can be used from other threads, such as the UI thread.
                 bitmapSource.Freeze();

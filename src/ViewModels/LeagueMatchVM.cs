@@ -300,7 +300,7 @@ namespace TournamentMaker.ViewModels
                         break;
                 }
             }
-            this.Tournament.TournamentStatus = TournamentMaker.Models.MatchStatus.Completed;
+            this.Tournament.TournamentStatus = MatchStatus.Completed;
             (Application.Current as App).Handler.MainNavigator.Navigate(new FinalRanking(Teams[0],this.Tournament, this.Matches));
         }
 

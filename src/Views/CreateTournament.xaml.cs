@@ -48,11 +48,11 @@ namespace TournamentMaker.Views
         {
             if (!string.IsNullOrEmpty(tb_TrName_Team.Text))
             {
-                // The Id comes from the read-only box bound to NewId, so it must hold an integer
+                // The Id comes from the read-only box bound to NewTeamId, so it must hold an integer
                 // or int.Parse throws.
                 Team newTeam = new Team { Id = int.Parse(tb_TrName_ID.Text), Name = tb_TrName_Team.Text };
                 TournamentVM.Teams.Add(newTeam);
-                // The team is added to the bound list before it is persisted, and NewId is
+                // The team is added to the bound list before it is persisted, and NewTeamId is
                 // refreshed afterwards so the next team gets a fresh Id.
                 TournamentVM.InsertNewTeam(newTeam);
                 TournamentVM.UpdateNewId();
@@ -79,7 +79,7 @@ namespace TournamentMaker.Views
                 {
                     TournamentVM.Teams.Remove(item);
                 }
-                // NewId is recomputed after deletion because the set of existing Ids has changed.
+                // NewTeamId is recomputed after deletion because the set of existing Ids has changed.
                 TournamentVM.UpdateNewId();
                 TournamentVM.Notification = "Delete Selected Teams : " + teams.Count; 
             }
@@ -114,30 +114,30 @@ namespace TournamentMaker.Views
                     }
                     else
                     {
-                        Tournament tournament0 = new Tournament();
-                        tournament0.Id = 0;
+                        Tournament tournament = new Tournament();
+                        tournament.Id = 0;
                         if (cmb_Teams_rule.SelectedIndex > -1)
                         {
-                            tournament0.LeagueRule = cmb_Teams_rule.SelectedItem as LeagueRule;
+                            tournament.LeagueRule = cmb_Teams_rule.SelectedItem as LeagueRule;
                         }
                         else
                         {
-                            tournament0.LeagueRule = TournamentVM.TournamentsRules.FirstOrDefault();
+                            tournament.LeagueRule = TournamentVM.TournamentsRules.FirstOrDefault();
                         }
-                        tournament0.Name = tb_TrName.Text;
-                        tournament0.Type = (Items.SelectedItem as TournamentsType).Id;
+                        tournament.Name = tb_TrName.Text;
+                        tournament.Type = (Items.SelectedItem as TournamentsType).Id;
                         // The count selection was already checked to equal the number of selected
                         // teams, so both branches give the same value here.
-                        tournament0.NoOfTeams = cmb_Teams_Count.SelectedIndex >= 0 ? int.Parse(cmb_Teams_Count.SelectedValue.ToString()) : TournamentVM.Teams.Where(x => x.IsSelected == true).Count();
-                        tournament0.Teams = TournamentVM.Teams.Where(x => x.IsSelected == true).ToList();
-                        tournament0.CreationDate = DateTime.Now;
-                        tournament0.LogoImage = ImageHelper.ImageToByte(TournamentVM.LogoImageSource);
-                        tournament0.Id = TournamentVM.CreateTournament(tournament0);
+                        tournament.NoOfTeams = cmb_Teams_Count.SelectedIndex >= 0 ? int.Parse(cmb_Teams_Count.SelectedValue.ToString()) : TournamentVM.Teams.Where(x => x.IsSelected == true).Count();
+                        tournament.Teams = TournamentVM.Teams.Where(x => x.IsSelected == true).ToList();
+                        tournament.CreationDate = DateTime.Now;
+                        tournament.LogoImage = ImageHelper.ImageToByte(TournamentVM.LogoImageSource);
+                        tournament.Id = TournamentVM.CreateTournament(tournament);
 
                         (System.Windows.Application.Current as App).Handler.MainNavigator.Navigate(new Uri("Views/PlayOffMatch.xaml", UriKind.Relative));
 
                         PlayOffMatchVM playOffMatchVM = new PlayOffMatchVM();
-                        playOffMatchVM.Tournament = tournament0;
+                        playOffMatchVM.Tournament = tournament;
                         playOffMatchVM.Teams = new List<List<TournamentTeam>>();
                         playOffMatchVM.Round = 1;
                         playOffMatchVM.Teams.Add(new List<TournamentTeam>());
@@ -145,7 +145,7 @@ namespace TournamentMaker.Views
                         Random rnd = new Random();
                         // Ordering by a random key shuffles the teams, so the first-round knockout
                         // pairings are random.
-                        foreach (var item in tournament0.Teams.OrderBy(x => rnd.Next()))
+                        foreach (var item in tournament.Teams.OrderBy(x => rnd.Next()))
                         {
                             TournamentTeam t = new TournamentTeam();
                             t.Id = item.Id;
@@ -281,9 +281,6 @@ namespace TournamentMaker.Views
 
                         leagueMatchVM.Matches = new List<Match>();
 
-                        int scheduleMatchesCount = leagueMatchVM.Matches.Count;
-                        var maxRounds = (leagueMatchVM.Teams[0].Count - 1) * 2;
-                        var matchCount = leagueMatchVM.Teams[0].Count / 2;
                         var numberOfTeams = leagueMatchVM.Teams[0].Count;
                         // schedule[team, round] gives the opponent of that team in that round of a
                         // single round robin.
