@@ -139,9 +139,8 @@ namespace TournamentMaker.Helpers
                         foreach (var match in roundMatches)
                         {
                             var pdfTable = new PdfPTable(2);
-                            // 0 aligns the table to the left; each match is its own half-width
-                            // table.
-                            pdfTable.HorizontalAlignment = 0;
+                            // Each match is its own half-width table, aligned to the left.
+                            pdfTable.HorizontalAlignment = Element.ALIGN_LEFT;
                             pdfTable.WidthPercentage = 50;
                             pdfTable.SpacingAfter = 10;
 

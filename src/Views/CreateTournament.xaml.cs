@@ -23,8 +23,8 @@ namespace TournamentMaker.Views
             TournamentVM = new CreateTournamentVM();
 
             TournamentVM.TTypes = new System.Collections.ObjectModel.ObservableCollection<TournamentsType>();
-            TournamentVM.TTypes.Add(new TournamentsType { Id = 0, Name = "League" });
-            TournamentVM.TTypes.Add(new TournamentsType { Id = 1, Name = "PlayOff" });
+            TournamentVM.TTypes.Add(new TournamentsType { Id = (int)ETournamentType.League, Name = "League" });
+            TournamentVM.TTypes.Add(new TournamentsType { Id = (int)ETournamentType.PlayOff, Name = "PlayOff" });
 
             TournamentVM.NoOfTeams = new System.Collections.ObjectModel.ObservableCollection<int>();
             TournamentVM.NoOfTeams.Add(4);
@@ -34,8 +34,8 @@ namespace TournamentMaker.Views
             TournamentVM.NoOfTeams.Add(64);
 
             TournamentVM.TournamentsRules = new System.Collections.ObjectModel.ObservableCollection<LeagueRule>();
-            TournamentVM.TournamentsRules.Add(new LeagueRule { Id = 0, Name = "Scored Goals" });
-            TournamentVM.TournamentsRules.Add(new LeagueRule { Id = 1, Name = "Scored vs Recived" });
+            TournamentVM.TournamentsRules.Add(new LeagueRule { Id = (int)RankSelectionEnum.Scored, Name = "Scored Goals" });
+            TournamentVM.TournamentsRules.Add(new LeagueRule { Id = (int)RankSelectionEnum.ScoredMinusReceived, Name = "Scored vs Recived" });
 
             TournamentVM.Teams = new System.Collections.ObjectModel.ObservableCollection<Team>();
 
